@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class pHat : pHeroPart
+{
+	protected override void Start()
+	{
+		base.Start();
+	}
+}
