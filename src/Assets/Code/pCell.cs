@@ -47,7 +47,6 @@ public class pCell : MonoBehaviour {
         }
 
 
-        isOpen = true;
     }
 
 

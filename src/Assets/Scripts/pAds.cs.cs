@@ -243,6 +243,16 @@ public class pAds : MonoBehaviour {
 
 
     public void showInterstitial(bool isInit) {
+        if (isInit && isInitShown)
+            return;
+
+        if (interstitial == null)
+            initInterstitial();
+
+        if (interstitial != null && interstitial.IsLoaded()) {
+            isInitShown = isInitShown || isInit;
+            interstitial.Show();
+        }
     }
 
 

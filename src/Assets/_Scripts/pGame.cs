@@ -311,6 +311,7 @@ public class pGame : MonoBehaviour
     void setMode()
     {
         updateMode();
+        changeMode();
     }
 
     void changeMode()

@@ -78,7 +78,7 @@ public class pGroup : MonoBehaviour {
         for (int i = 0; i < transform.childCount; i++) {
             GameObject go = transform.GetChild(i).gameObject;
             if (go.GetComponent<pItem>()) {
-                go.GetComponent<pItem>().awake();
+                go.GetComponent<pItem>().awake(null);
             }
         }
     }
