@@ -242,8 +242,8 @@ public static class Scene
 	static void Groups()
 	{
 		GameObject g = Group("g00/g00_01", 1, 3);   // level marker: the number, child 1 the marker
-		Go("tLevel", g, 0, 9.5f).AddComponent<Text>().text = "1";
-		Thing(g, "pMarker", 0, 9, "sMarker", 2, 1, 0, 0).AddComponent<pMarker>();
+		Go("tLevel", g, 0, 8).AddComponent<Text>().text = "1";
+		Thing(g, "pMarker", 0, 7.5f, "sMarker", 2, 1, 0, 0).AddComponent<pMarker>();
 		Reg("g00/g00_01", g);
 
 		g = Group("g00/g00_02", 1, 2, true);   // tutorial: a stone only the circle wakes

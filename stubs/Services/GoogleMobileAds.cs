@@ -107,7 +107,7 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd : Ad
     {
-        public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
+        public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
 
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
@@ -119,6 +119,13 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request, string adUnitId)
         {
             load();
+        }
+
+        // A new launch (Engine.Reset): the SDK starts again, with no handlers and requests filling.
+        internal static void Reset()
+        {
+            Instance = new RewardBasedVideoAd();
+            MobileAds.failRequests = false;
         }
 
         protected override void watched()

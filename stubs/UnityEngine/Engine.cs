@@ -38,6 +38,7 @@ namespace UnityEngine
 			Input.Clear();
 			PlayerPrefs.Drop();
 			Social.Reset();
+			GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
 			errors = 0;
 		}
 
