@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1;
 		bool muted;
 		[NonSerialized] bool playing;
 
@@ -35,7 +34,6 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip c) { Say(c); }
 		public void Pause() { playing = false; }
 		public void UnPause() { playing = clip; }
-		public void Stop() { playing = false; }
 
 		void Say(AudioClip c)
 		{

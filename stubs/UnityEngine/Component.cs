@@ -14,7 +14,6 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
@@ -107,8 +106,6 @@ namespace UnityEngine
 			set { le = value - (par == null ? Vector3.zero : par.RawEuler); }
 		}
 		public Vector3 localEulerAngles { get { return Wrap(le); } set { le = value; } }
-		public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-		public Quaternion localRotation { get { return Quaternion.Euler(le); } set { le = value.eulerAngles; } }
 
 		public void Rotate(float x, float y, float z) { le += new Vector3(x, y, z); }
 		public void Rotate(Vector3 eulers) { le += eulers; }

@@ -57,7 +57,6 @@ namespace UnityEngine
 			foreach (Component c in comps) if (c is T t) return t;
 			return default(T);
 		}
-		public T[] GetComponents<T>() { return comps.OfType<T>().ToArray(); }
 
 		// Active objects only, depth first, this one included.
 		public T GetComponentInChildren<T>()

@@ -12,9 +12,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double now;
-		public static float time { get { return (float)now; } }
 		public static float deltaTime { get; internal set; } = 0.02f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1;
 	}
 
@@ -100,11 +98,8 @@ namespace UnityEngine
 		static T Get<T>(string key, T fallback) { return Data.TryGetValue(key, out object v) && v is T t ? t : fallback; }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Data[key] = value; }
 		public static void SetFloat(string key, float value) { Data[key] = value; }
-		public static void SetString(string key, string value) { Data[key] = value ?? ""; }
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
 		public static void DeleteKey(string key) { Data.Remove(key); }
 		public static void DeleteAll() { Data.Clear(); Save(); }
 	}
@@ -129,7 +124,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return finger.position; } }
 		public static bool GetMouseButtonDown(int button) { return down && finger.phase == TouchPhase.Began; }
 		public static bool GetMouseButtonUp(int button) { return down && finger.phase == TouchPhase.Ended; }
-		public static bool GetMouseButton(int button) { return down && finger.phase != TouchPhase.Ended; }
 		public static float GetAxis(string axis)
 		{
 			if (!down || finger.phase != TouchPhase.Moved) return 0;

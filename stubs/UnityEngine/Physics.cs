@@ -25,11 +25,6 @@ namespace UnityEngine
 			get { return type; }
 			set { type = value; if (value == RigidbodyType2D.Static) { velocity = Vector2.zero; angularVelocity = 0; } }
 		}
-		public bool isKinematic
-		{
-			get { return type == RigidbodyType2D.Kinematic; }
-			set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-		}
 		public Vector2 position
 		{
 			get { return transform.position; }

@@ -25,10 +25,8 @@ namespace UnityEngine
 			{
 				Camera cam = Camera.main;
 				if (!enabled || !gameObject.activeInHierarchy || !cam) return false;
-				Bounds b = bounds;
-				Vector3 c = cam.transform.position;
-				float h = cam.orthographicSize, w = h * cam.aspect;
-				return b.min.x <= c.x + w && b.max.x >= c.x - w && b.min.y <= c.y + h && b.max.y >= c.y - h;
+				float h = 2 * cam.orthographicSize;
+				return bounds.Intersects(new Bounds(cam.transform.position, new Vector3(h * cam.aspect, h, 0)));
 			}
 		}
 	}
