@@ -375,25 +375,13 @@ public static class Scene
 		GameObject main = Root("MAIN");
 		GameObject items = Go("Items", main);
 
-		GameObject bg = Root("pBg");
-		bg.AddComponent<pBg>();
-		GameObject clouds = Go("pClouds", bg);
-		clouds.AddComponent<pClouds>();
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject c = Go("pCloud", clouds, -2 + 2.5f * i, -4 + 5 * i);
-			Spr(c, "sCloud0" + (i + 1), 3.5f, 1.5f);
-			c.AddComponent<pCloud>();
-			if (i == 2) c.AddComponent<pCloudM>();
-		}
-
 		GameObject gc = Root("GameCenter");
 		pGameCenter center = gc.AddComponent<pGameCenter>();
 		GameObject adsGo = Root("Ads");
 		pAds ads = adsGo.AddComponent<pAds>();
 		ads.tDebug = Txt("tDebug", adsGo);
 
-		// Game: HUD, the circle (its Fire child for Peru), the background of the mode
+		// Game: HUD, the circle (its Fire child for Peru), the background of the mode and the clouds
 		GameObject game = Root("Game", "Game");
 		pGame pg = game.AddComponent<pGame>();
 		pg.mainParent = main;
@@ -416,6 +404,17 @@ public static class Scene
 		pg.bg = Go("Bg", game);
 		Spr(pg.bg, "sBg01", 8.2f, 14.5f);
 		pg.lSpritesBg = new[] { Sp("sBg01", 8.2f, 14.5f), Sp("sBg02", 8.2f, 14.5f), Sp("sBg03", 8.2f, 14.5f) };
+		GameObject bg = Go("pBg", game);
+		bg.AddComponent<pBg>();
+		GameObject clouds = Go("pClouds", bg);
+		clouds.AddComponent<pClouds>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject c = Go("pCloud", clouds, -2 + 2.5f * i, -4 + 5 * i);
+			Spr(c, "sCloud0" + (i + 1), 3.5f, 1.5f);
+			c.AddComponent<pCloud>();
+			if (i == 2) c.AddComponent<pCloudM>();
+		}
 
 		pGen gen = Root("pGen").AddComponent<pGen>();
 		gen.itemsParent = items;

@@ -210,6 +210,9 @@ public class MenuAndRunTests : PlayTest
 		Assert.Equal(0, v.y, 0.01f);
 		Do("release", "wait 2");
 		Assert.True(pHead.HEAD.transform.position.y > y + 2);
+		Do("click Levels", "click Level");   // a new run: the circle at its start place in the scene
+		Assert.Equal(0, pCircle.CIRCLE.transform.position.x, 0.01f);
+		Assert.Equal(4, pCircle.CIRCLE.transform.position.y, 0.01f);
 		NoErrors();
 	}
 

@@ -146,9 +146,22 @@ public class PlayJobTests : PlayTest
 	}
 
 	[Fact]
-	public void ShopTabsCellsSkinsVideoUnlockScrollBackAndTheSkinsDressTheHeroes()
+	public void ShopTabsTitledOpenCellsSelectScrollBackAndTheSkinsDressTheHeroes()
 	{
 		string[] Titles(int row) => pShop.SHOP.lScrolls[row].GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+		// Every cell open: Select on each but the selected one, which has the selected frame.
+		void Row(int row, int selected)
+		{
+			Transform cells = pShop.SHOP.lScrolls[row].transform;
+			for (int i = 0; i < cells.childCount; i++)
+			{
+				pCell c = cells.GetChild(i).GetComponent<pCell>();
+				Assert.Same(c.cellNum == selected ? c.frame1 : c.frame0, c.frame.GetComponent<SpriteRenderer>().sprite);
+				Assert.Equal(c.cellNum != selected, c.selectButton.gameObject.activeSelf);
+				Assert.False(c.adsShopButton.gameObject.activeSelf);
+			}
+			Assert.Equal(selected, pShop.SHOP.lSkinsSelected[row]);
+		}
 		void Dressed(pHero h)
 		{
 			Assert.Equal(2, h.skinNum);
@@ -159,19 +172,17 @@ public class PlayJobTests : PlayTest
 		Do("wait 4", "click Play", "wait 1", "click Shop", "wait 1");
 		Assert.True(Shown("Shop"));
 		Assert.Equal(new[] { "Regular", "Rocker", "Soldier", "Sport", "Ninja", "Pirate", "Knight", "Sheikh", "Peace", "Adventurer" }, Titles(0));
+		for (int row = 0; row < 3; row++) Row(row, 1);
 		Printed();
-		Do("click AdsShop");
-		Assert.Contains("ad shown rewarded video", Heard());
-		Assert.Equal(2, pShop.SHOP.lSkinsSelected[0]);
 		Do("click Select");
-		Assert.Equal(1, pShop.SHOP.lSkinsSelected[0]);
+		Row(0, 2);
 		Assert.Contains("play mClick02", Heard());
-		Do("click Select", "click Hats");
-		Assert.Equal(2, pShop.SHOP.lSkinsSelected[0]);
+		Do("click Hats");
 		Assert.False(pShop.SHOP.lScrolls[0].gameObject.activeSelf);
 		Assert.Equal("Bunny", Titles(1)[1]);
-		Do("click AdsShop", "click AdsShop", "click Balloons", "click AdsShop");
-		Assert.Equal(new[] { 2, 3, 2 }, pShop.SHOP.lSkinsSelected);
+		Do("click Select 2", "click Balloons", "click Select");
+		Row(1, 3);
+		Row(2, 2);
 		Do("touch 0.5 0.5", "move 0.3 0.5", "release");
 		Assert.True(pShop.SHOP.lScrolls[2].transform.localPosition.x < 0);
 		Do("click ShopBack", "wait 1");
@@ -187,7 +198,6 @@ public class PlayJobTests : PlayTest
 	[Fact]
 	public void LevelSelectorPausesListsEveryGroupAndAPickPlaysFromThatGroupOn()
 	{
-		PlayerPrefs.SetInt("runNumTotal", 3);
 		Do("wait 4", "click Play", "wait 1", "click PlayGame", "wait 1", "click GodMode", "wait 1", "click Levels");
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Shown("Selector"));
@@ -195,14 +205,21 @@ public class PlayJobTests : PlayTest
 		Do("wait 1");
 		Assert.Equal(distance, TextOf("tInfo"));
 		Assert.Equal(new[] { "g01_01", "g02_01", "g03_01", "g04_01", "g05_01" }, pSelector.SEL.GetComponentsInChildren<pLevelIcon>().Select(i => i.tLabel.text));
-		Do("click Level 3");
+		Do("click Level 3");   // 2 s into the first run: the new run is a tutorial too, the finger ends its wait early
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Shown("Selector"));
-		Assert.True(Until(() => TextOf("tInfoDebug") != "..." && TextOf("tInfoDebug") != "g00_01 (1)", 15));
-		Assert.Equal("g03_01 (3)", TextOf("tInfoDebug"));
-		Assert.True(Until(() => TextOf("tInfoDebug") == "g00_01 (1)", 15));
-		Assert.True(Until(() => TextOf("tInfoDebug") != "g00_01 (1)", 15));
-		Assert.Equal("g04_01 (1)", TextOf("tInfoDebug"));
+		Do("wait 3", "touch 0.5 0.5", "move 0.55 0.5", "release");
+		string shown = TextOf("tInfoDebug");
+		Assert.Equal("g00_02 (1)", shown);
+		foreach (string group in new[] { "g00_01 (1)", "g03_01 (3)", "g00_01 (1)", "g04_01 (1)", "g00_01 (1)", "g05_01 (2)" })
+		{
+			Assert.True(Until(() => TextOf("tInfoDebug") != shown, 15));
+			shown = TextOf("tInfoDebug");
+			Assert.Equal(group, shown);
+			if (group == "g00_01 (1)") continue;
+			Do("wait 7");   // a group plays its whole period (8 s or more) before the next
+			Assert.Equal(group, TextOf("tInfoDebug"));
+		}
 		NoErrors();
 	}
 
@@ -277,30 +294,32 @@ public class PlayJobTests : PlayTest
 	}
 
 	[Fact]
-	public void CloudsDriftWrapAndKeepTheirPlacesWhenARunStartsAndModesChangeBackgrounds()
+	public void CloudsDriftWrapAndStartARunWhereTheLastOneLeftThemAndModesChangeBackgrounds()
 	{
 		Vector3[] Clouds() => pClouds.CLOUDS.GetComponentsInChildren<pCloud>().Select(c => Camera.main.WorldToViewportPoint(c.transform.position)).ToArray();
 		PlayerPrefs.SetInt("runNumTotal", 3);
-		Do("wait 4");
-		Transform drifting = pClouds.CLOUDS.GetComponentInChildren<pCloudM>().transform;
-		float x = drifting.position.x;
-		Do("wait 1");
-		Assert.True(drifting.position.x < x);
-		Do("click Play", "wait 1");
+		Do("wait 4", "click Play", "wait 1");
 		foreach (string n in new[] { "2", "3", "1" })
 		{
 			Do("click Next", "wait 1");
 			Assert.Equal("sLoc0" + n, SpriteOf(pLocation.LOCATION.bg));
 			Assert.Equal("sBg0" + n, SpriteOf(pGame.GAME.bg));
 		}
-		Do("click PlayGame", "wait 1", "click GodMode", "wait 15");
+		Do("click PlayGame", "wait 1", "click GodMode");
+		Transform drifting = pClouds.CLOUDS.GetComponentInChildren<pCloudM>().transform;
+		float x = Camera.main.WorldToViewportPoint(drifting.position).x;
+		Do("wait 1");
+		Assert.True(Camera.main.WorldToViewportPoint(drifting.position).x < x);
+		Do("wait 14");
 		Assert.True(Camera.main.transform.position.y > 15);
 		Assert.True(Until(() => Clouds().All(v => Mathf.Abs(v.y - 0.5f) < 0.6f && Mathf.Abs(v.x - 0.5f) < 0.9f), 10));
-		Vector3[] seen = Clouds();
-		Do("click Levels", "click Level");
-		Assert.Equal(0, Camera.main.transform.position.y);
+		Vector3[] seen = null;
+		Do("click GodMode");
+		Assert.True(Until(() => { if (Shown("Game")) seen = Clouds(); return Shown("Location"); }, 60));
+		Do("wait 2", "click PlayGame");
+		Assert.True(Until(() => Shown("Game"), 1));
 		Vector3[] now = Clouds();
-		for (int i = 0; i < seen.Length; i++) Assert.True((now[i] - seen[i]).magnitude < 0.01f, i + ": " + now[i].y + " " + seen[i].y);
+		for (int i = 0; i < seen.Length; i++) Assert.True((now[i] - seen[i]).magnitude < 0.05f, i + ": " + now[i].y + " " + seen[i].y);   // a few frames apart
 		NoErrors();
 	}
 }

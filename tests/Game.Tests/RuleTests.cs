@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules the jobs rest on: the generator, waves, losing, the continue, the circle, items, masks, the shop, modes.
+// The rules the jobs rest on: the generator, waves, losing, the continue, the circle, items, masks, modes.
 public class RuleTests : PlayTest
 {
 	[Fact]
@@ -224,38 +224,6 @@ public class RuleTests : PlayTest
 				}
 				Assert.Equal(area, sum, 4);
 			}
-	}
-
-	[Fact]
-	public void ShopSelectsOneOpenCellPerRow()
-	{
-		Do("wait 4", "click Play", "wait 1", "click Shop", "wait 1");
-		void Row(int row, int selected, int open)
-		{
-			Transform cells = pShop.SHOP.lScrolls[row].transform;
-			for (int i = 0; i < cells.childCount; i++)
-			{
-				pCell c = cells.GetChild(i).GetComponent<pCell>();
-				Assert.Same(c.cellNum == selected ? c.frame1 : c.frame0, c.frame.GetComponent<SpriteRenderer>().sprite);
-				Assert.Equal(c.cellNum <= open && c.cellNum != selected, c.selectButton.gameObject.activeSelf);
-				Assert.Equal(c.cellNum > open, c.adsShopButton.gameObject.activeSelf);
-			}
-		}
-		Row(0, 1, 1);
-		Printed();
-		Do("click Select");
-		Assert.Contains("no button Select", Printed());
-		Do("click AdsShop", "wait 1");
-		Row(0, 2, 2);
-		Row(1, 1, 1);
-		Assert.Equal(1, PlayerPrefs.GetInt("isCellOpen_0_2"));
-		Do("click Select", "wait 0.1");
-		Row(0, 1, 2);
-		Assert.Equal(new[] { 1, 1, 1 }, pShop.SHOP.lSkinsSelected);
-		Restart();
-		Do("wait 4", "click Play", "wait 1", "click Shop", "wait 1");
-		Row(0, 1, 2);
-		NoErrors();
 	}
 
 	[Fact]

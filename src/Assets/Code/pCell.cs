@@ -47,6 +47,7 @@ public class pCell : MonoBehaviour {
         }
 
 
+        isOpen = true;
     }
 
 

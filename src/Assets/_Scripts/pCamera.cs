@@ -40,6 +40,7 @@ public class pCamera : MonoBehaviour
 
     public void startGame()
     {
+        CancelInvoke();
         Vector3 pos = transform.position;
         pos.x = 0;
         pos.y = 0;

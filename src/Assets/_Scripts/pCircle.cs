@@ -138,6 +138,7 @@ public class pCircle : pObj
     {
         state = "init";
         transform.position = startPos;
+        GetComponent<TargetJoint2D>().target = startPos;
         updateCircle();
     }
 
