@@ -368,7 +368,6 @@ public static class Scene
 		GameObject cam = Root("Main Camera");
 		cam.transform.position = new Vector3(0, 0, -10);
 		Camera camera = cam.AddComponent<Camera>();
-		camera.orthographic = true;
 		camera.orthographicSize = 7.25f;
 		cam.AddComponent<pCamera>();
 

@@ -35,9 +35,6 @@ namespace UnityEngine
 		[NonSerialized] bool fromStart;
 		[NonSerialized] int plays;
 
-		public AnimationClip clip { get { return current; } }
-		public float time { get { return now; } }
-
 		public void Play(string state, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			AnimationClip c = runtimeAnimatorController

@@ -178,7 +178,6 @@ namespace UnityEngine
 	{
 		static Camera current;
 
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 
 	public class Rigidbody2D : Component
 	{
-		public float mass = 1, drag, angularDrag = 0.05f, gravityScale = 1;
+		public float mass = 1, drag, gravityScale = 1;
 		public bool simulated = true;
 		[NonSerialized] public Vector2 velocity;
 		[NonSerialized] public float angularVelocity;
@@ -59,34 +59,32 @@ namespace UnityEngine
 		[NonSerialized] internal float distance;
 		[NonSerialized] internal Vector2 anchor;
 	}
-	public class AnchoredJoint2D : Joint2D { }
-	public class HingeJoint2D : AnchoredJoint2D { public bool useMotor; }
-	public class DistanceJoint2D : AnchoredJoint2D { }
-	public class FixedJoint2D : AnchoredJoint2D { }
+	public class HingeJoint2D : Joint2D { public bool useMotor; }
+	public class DistanceJoint2D : Joint2D { }
+	public class FixedJoint2D : Joint2D { }
 	public class RelativeJoint2D : Joint2D { }
 	public class TargetJoint2D : Joint2D { public Vector2 target; }
 
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
-		public virtual Bounds bounds { get { return Physics2DWorld.Shape(transform, offset, new Vector2[] { Vector2.zero }); } }
+		public virtual Bounds bounds { get { return Physics2DWorld.Shape(transform, new Vector2[] { Vector2.zero }); } }
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 	}
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = new Vector2(1, 1);
-		public override Bounds bounds { get { return Physics2DWorld.Box(transform, offset, size); } }
+		public override Bounds bounds { get { return Physics2DWorld.Box(transform, size); } }
 	}
 	public class CapsuleCollider2D : Collider2D
 	{
 		public Vector2 size = new Vector2(0.5f, 1);
-		public override Bounds bounds { get { return Physics2DWorld.Box(transform, offset, size); } }
+		public override Bounds bounds { get { return Physics2DWorld.Box(transform, size); } }
 	}
 	public class PolygonCollider2D : Collider2D
 	{
 		public Vector2[] points = new Vector2[0];
-		public override Bounds bounds { get { return Physics2DWorld.Shape(transform, offset, points); } }
+		public override Bounds bounds { get { return Physics2DWorld.Shape(transform, points); } }
 	}
 	public class CircleCollider2D : Collider2D
 	{
@@ -107,8 +105,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public GameObject gameObject;
-		public Collider2D collider;
-		public Rigidbody2D rigidbody;
 		public ContactPoint2D[] contacts;
 	}
 
@@ -117,14 +113,14 @@ namespace UnityEngine
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
 		// Axis-aligned bounds of points placed by the transform (scale, rotation about z, position).
-		internal static Bounds Shape(Transform t, Vector2 offset, IEnumerable<Vector2> points)
+		internal static Bounds Shape(Transform t, IEnumerable<Vector2> points)
 		{
 			Vector3 s = t.lossyScale, p = t.position;
 			float a = t.eulerAngles.z * MathF.PI / 180, cos = MathF.Cos(a), sin = MathF.Sin(a);
 			float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
 			foreach (Vector2 q in points)
 			{
-				float x = (q.x + offset.x) * s.x, y = (q.y + offset.y) * s.y;
+				float x = q.x * s.x, y = q.y * s.y;
 				float wx = p.x + x * cos - y * sin, wy = p.y + x * sin + y * cos;
 				x0 = Math.Min(x0, wx); x1 = Math.Max(x1, wx); y0 = Math.Min(y0, wy); y1 = Math.Max(y1, wy);
 			}
@@ -132,10 +128,10 @@ namespace UnityEngine
 			return new Bounds(new Vector3((x0 + x1) / 2, (y0 + y1) / 2, p.z), new Vector3(x1 - x0, y1 - y0, 0));
 		}
 
-		internal static Bounds Box(Transform t, Vector2 offset, Vector2 size)
+		internal static Bounds Box(Transform t, Vector2 size)
 		{
 			float x = size.x / 2, y = size.y / 2;
-			return Shape(t, offset, new[] { new Vector2(-x, -y), new Vector2(x, y), new Vector2(-x, y), new Vector2(x, -y) });
+			return Shape(t, new[] { new Vector2(-x, -y), new Vector2(x, y), new Vector2(-x, y), new Vector2(x, -y) });
 		}
 
 		internal static bool Overlap(Bounds a, Bounds b)
@@ -190,7 +186,7 @@ namespace UnityEngine
 						r.velocity += (new Vector2(0, -9.81f * r.gravityScale) + r.force / r.mass) * dt;
 						r.velocity *= 1 / (1 + dt * r.drag);
 						r.angularVelocity += r.torque / (r.mass / 6) * dt * 180 / MathF.PI;
-						r.angularVelocity *= 1 / (1 + dt * r.angularDrag);
+						r.angularVelocity *= 1 / (1 + dt * 0.05f);   // Unity's default angular drag
 					}
 					pos[i] += r.velocity * dt;
 					if (r.angularVelocity != 0) r.rotation += r.angularVelocity * dt;
@@ -266,8 +262,6 @@ namespace UnityEngine
 			return new Collision2D
 			{
 				gameObject = r ? r.gameObject : other.gameObject,
-				collider = other,
-				rigidbody = r,
 				contacts = new[] { new ContactPoint2D { point = point } }
 			};
 		}

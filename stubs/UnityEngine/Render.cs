@@ -37,7 +37,7 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public override Bounds bounds
 		{
-			get { return sprite ? Physics2DWorld.Box(transform, Vector2.zero, sprite.size) : base.bounds; }
+			get { return sprite ? Physics2DWorld.Box(transform, sprite.size) : base.bounds; }
 		}
 	}
 
@@ -69,7 +69,7 @@ namespace UnityEngine
 			{
 				MeshFilter f = GetComponent<MeshFilter>();
 				if (!f || !f.sharedMesh) return base.bounds;
-				return Physics2DWorld.Shape(transform, Vector2.zero, f.sharedMesh.vertices.Select(v => (Vector2)v));
+				return Physics2DWorld.Shape(transform, f.sharedMesh.vertices.Select(v => (Vector2)v));
 			}
 		}
 	}

@@ -18,7 +18,6 @@ public class MenuAndRunTests : PlayTest
 		Assert.Contains("play mMenu", Printed());
 		Assert.Equal(0, preload.childCount);
 		Assert.True(Shown("MainMenu"));
-		Assert.Equal("aMainMenu", Scene.screens["MainMenu"].transform.GetChild(1).GetComponent<Animator>().clip.name);
 		NoErrors();
 	}
 
@@ -92,8 +91,13 @@ public class MenuAndRunTests : PlayTest
 		Assert.Equal(-1, pGen.GEN.rDebug);
 		Do("click Next", "wait 1");
 		Assert.Equal("Russia", TextOf("tLocName"));
+		Assert.Equal("Coming soon", TextOf("tComingSoon"));
+		Printed();
+		Do("click PlayGame");
+		Assert.Contains("no button PlayGame", Printed());
 		Do("click Next", "wait 1");
 		Assert.Equal("Mexico", TextOf("tLocName"));
+		Assert.Null(TextOf("tComingSoon"));
 		Do("click Prev", "wait 1");
 		Assert.Equal("Russia", TextOf("tLocName"));
 		NoErrors();

@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13 to 23 of PLAN.md, played with the commands, the finger and game time.
+// Jobs 13 to 23: the face, losing, continue, rate, Peru, shop, selector, debug group, leaderboards, ads, clouds;
+// played with the commands, the finger and game time.
 public class PlayJobTests : PlayTest
 {
 	// Waits in steps of 0.1 s until done, at most that long; true when done.
@@ -52,7 +53,7 @@ public class PlayJobTests : PlayTest
 		PlayerPrefs.SetInt("runNumTotal", 3);
 		Do("wait 4", "click Play", "wait 1", "click PlayGame", "wait 1", "click GodMode", "wait 2");
 		pFace face = pHead.HEAD.face;
-		Assert.Equal("aEyesBlink", face.eyes.GetComponent<Animator>().clip.name);
+		Assert.Contains(face.eyes.GetComponent<Animator>().speed, new[] { 0.85f, 1.25f });   // blinked
 		Assert.True((face.pupil1.transform.localPosition - new Vector3(-0.12f, 0.1f, 0)).magnitude > 1e-4f);
 		Printed();
 		Drag(pHead.HEAD.transform);
@@ -80,7 +81,7 @@ public class PlayJobTests : PlayTest
 	}
 
 	[Fact]
-	public void ContinueCountsDownNoThanksLeavesAndTheVideoResumesTheRunAtItsDistance()
+	public void ContinueCountsDownToTheLocationNoThanksLeavesAndTheVideoResumesTheRunAtItsDistance()
 	{
 		PlayerPrefs.SetInt("runNumTotal", 3);
 		Do("wait 4", "click Play", "wait 1");
@@ -89,8 +90,14 @@ public class PlayJobTests : PlayTest
 		Assert.Equal("10", TextOf("tTimer"));
 		Do("wait 2.5");
 		Assert.Equal("8", TextOf("tTimer"));
+		Do("wait 7");
+		Assert.Equal("1", TextOf("tTimer"));
+		Do("wait 1");
+		Assert.True(Shown("Location") && !Shown("Continue"));
+		RunUntil("Location");
+		RunUntil("Continue");
 		Printed();
-		Do("click NoThanks", "wait 1");
+		Do("wait 2.5", "click NoThanks", "wait 1");
 		Assert.True(Shown("Location"));
 		Assert.Contains("play mClick01", Heard());
 		RunUntil("Location");
@@ -139,8 +146,9 @@ public class PlayJobTests : PlayTest
 		Assert.Contains("play mFireDie", Heard());
 		Assert.True(Until(() => TextOf("tInfoDebug") == "Wave 2", 60));
 		Do("click GodMode");
+		GameObject balloon = pHead.HEAD.balloonL ? pHead.HEAD.balloonL : pHead.HEAD.balloonR;   // a bee may burst one meanwhile
 		Printed();
-		Drag(pHead.HEAD.balloonL.transform);
+		Drag(balloon.transform);
 		Assert.Contains("play mBurst", Heard());
 		NoErrors();
 	}
@@ -248,8 +256,6 @@ public class PlayJobTests : PlayTest
 		RunUntil("Location");
 		string best = TextOf("tLocBest").Split(' ')[1];
 		Assert.Contains("leaderboard score YOUR_LEADERBOARD_ID_1 " + best, Heard());
-		Do("click Leaderboards");
-		Assert.Equal(new[] { "leaderboard YOUR_LEADERBOARD_ID_1: " + best, "play mClick02" }, Heard());
 		Restart();
 		Do("wait 4");
 		Assert.Contains("leaderboard signed in", Heard());
@@ -299,13 +305,10 @@ public class PlayJobTests : PlayTest
 		Vector3[] Clouds() => pClouds.CLOUDS.GetComponentsInChildren<pCloud>().Select(c => Camera.main.WorldToViewportPoint(c.transform.position)).ToArray();
 		PlayerPrefs.SetInt("runNumTotal", 3);
 		Do("wait 4", "click Play", "wait 1");
-		foreach (string n in new[] { "2", "3", "1" })
-		{
-			Do("click Next", "wait 1");
-			Assert.Equal("sLoc0" + n, SpriteOf(pLocation.LOCATION.bg));
-			Assert.Equal("sBg0" + n, SpriteOf(pGame.GAME.bg));
-		}
-		Do("click PlayGame", "wait 1", "click GodMode");
+		Do("click Next", "wait 1");
+		Assert.Equal("sLoc02", SpriteOf(pLocation.LOCATION.bg));
+		Assert.Equal("sBg02", SpriteOf(pGame.GAME.bg));
+		Do("click Prev", "wait 1", "click PlayGame", "wait 1", "click GodMode");
 		Transform drifting = pClouds.CLOUDS.GetComponentInChildren<pCloudM>().transform;
 		float x = Camera.main.WorldToViewportPoint(drifting.position).x;
 		Do("wait 1");

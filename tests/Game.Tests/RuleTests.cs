@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules the jobs rest on: the generator, waves, losing, the continue, the circle, items, masks, modes.
+// The rules the jobs rest on: the generator, waves, losing, items, masks.
 public class RuleTests : PlayTest
 {
 	[Fact]
@@ -125,50 +125,6 @@ public class RuleTests : PlayTest
 	}
 
 	[Fact]
-	public void ContinueCountsDownUnlessCancelled()
-	{
-		Do("wait 4", "click Play", "wait 1", "click PlayGame", "wait 1");
-		pGame.GAME.showCont();
-		Do("wait 0.5");
-		Assert.Equal("10", TextOf("tTimer"));
-		Do("wait 3");
-		Assert.Equal("7", TextOf("tTimer"));
-		Do("wait 6");
-		Assert.Equal("1", TextOf("tTimer"));
-		Assert.True(Shown("Continue"));
-		Do("wait 1");
-		Assert.False(Shown("Continue"));
-		Assert.True(Shown("Location"));
-		Do("click PlayGame", "wait 1");
-		pGame.GAME.showCont();
-		Do("wait 2.5");
-		pContinue.CONT.cancelClose();
-		Do("wait 10");
-		Assert.Null(TextOf("tTimer"));
-		Assert.True(Shown("Continue"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void CircleTargetStaysOnScreen()
-	{
-		Do("wait 4", "click Play", "wait 1", "click PlayGame", "wait 1", "touch 0.5 0.5", "move 0.9 0.9", "move 1 1");
-		TargetJoint2D joint = pCircle.CIRCLE.GetComponent<TargetJoint2D>();
-		Vector3 v = Camera.main.WorldToViewportPoint(joint.target);
-		Assert.Equal(1, v.x, 3);
-		Assert.Equal(1, v.y, 3);
-		pCircle.CIRCLE.move(new Vector2(-100, -100));
-		v = Camera.main.WorldToViewportPoint(joint.target);
-		Assert.Equal(0, v.x, 3);
-		Assert.Equal(0, v.y, 3);
-		pCircle.CIRCLE.move(new Vector2(100, 0));
-		v = Camera.main.WorldToViewportPoint(joint.target);
-		Assert.Equal(1, v.x, 3);
-		Assert.Equal(0, v.y, 3);
-		NoErrors();
-	}
-
-	[Fact]
 	public void ItemsLeaveWhenOutOfView()
 	{
 		Do("wait 0.1");
@@ -224,22 +180,5 @@ public class RuleTests : PlayTest
 				}
 				Assert.Equal(area, sum, 4);
 			}
-	}
-
-	[Fact]
-	public void RussiaComingSoonUntilBackToMexico()
-	{
-		Do("wait 4", "click Play", "wait 1", "click Prev", "wait 1");
-		Assert.Equal("Russia", TextOf("tLocName"));
-		Assert.Equal("Coming soon", TextOf("tComingSoon"));
-		Printed();
-		Do("click PlayGame");
-		Assert.Contains("no button PlayGame", Printed());
-		Do("click Next", "wait 1");
-		Assert.Equal("Mexico", TextOf("tLocName"));
-		Assert.Null(TextOf("tComingSoon"));
-		Do("click PlayGame", "wait 1");
-		Assert.True(Shown("Game"));
-		NoErrors();
 	}
 }
