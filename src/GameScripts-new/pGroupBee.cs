@@ -120,7 +120,7 @@ public class pGroupBee : pGroup {
     }
     //
     for(int i = 0; i < simultaneouslyNum; i++) {
-      int j = (int)(lGenNums.Count * Random.value);
+      int j = Random.Range(0, lGenNums.Count);
       int k = lGenNums[j];
       lGenNums.RemoveAt(j);
       //

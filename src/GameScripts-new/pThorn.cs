@@ -20,7 +20,7 @@ public class pThorn : pItem {
     }
     //
     HingeJoint2D h = cactusA.GetComponent<HingeJoint2D>();
-    if(h && h.connectedBody && h.connectedBody.gameObject == mb.gameObject) {
+    if(h && h.connectedBody && h.connectedBody.gameObject == col.gameObject) {
       col.ToString();
       return;
     }
@@ -36,7 +36,7 @@ public class pThorn : pItem {
     }
     //
     HingeJoint2D h = cactusA.GetComponent<HingeJoint2D>();
-    if(h && h.connectedBody && h.connectedBody.gameObject == mb.gameObject) {
+    if(h && h.connectedBody && h.connectedBody.gameObject == col.gameObject) {
       col.ToString();
       return;
     }

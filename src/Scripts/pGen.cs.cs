@@ -311,7 +311,7 @@ public class pGen : MonoBehaviour {
         }
 
 
-        int r = (int) (Random.value * lPaths.Count);
+        int r = Random.Range(0, lPaths.Count);
 
 
         string sel = lPaths[r];

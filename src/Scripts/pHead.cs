@@ -135,7 +135,7 @@ public class pHead : pHeroPart
 		if (balloonL) balloonL.GetComponent<Rigidbody2D>().gravityScale *= (0.95f + Random.value * 0.1f);
 		if (balloonR) balloonR.GetComponent<Rigidbody2D>().gravityScale *= (0.95f + Random.value * 0.1f);
 
-		fcRand1 = (int)(40 * (0.9f + Random.value * 0.2f));
+		fcRand2 = (int)(40 * (0.9f + Random.value * 0.2f));
 	}
 
 	void randHead()

@@ -95,7 +95,7 @@ public class pThrow : pItem
     {
 		if (!pHead.HEAD) return;
 
-		int rand = (int)(Random.value * lItems.Count);
+		int rand = Random.Range(0, lItems.Count);
 		pItem item = (Instantiate(lItems[rand]) as GameObject).GetComponent<pItem>();
 		item.transform.SetParent(transform.parent);
 		Vector3 p = transform.position;
@@ -117,11 +117,12 @@ public class pThrow : pItem
 		
 		rigi.AddForce(pp, ForceMode2D.Impulse);
 
+		float delay = period;
 		if (rPeriod != 0)
         {
-			period *= 1 - (rPeriod / 2) + Random.value * rPeriod;
+			delay *= 1 - (rPeriod / 2) + Random.value * rPeriod;
 		}
-		Invoke("fire", period);
+		Invoke("fire", delay);
 	}
 
 	void randItem(pItem item)

@@ -91,6 +91,7 @@ namespace UnityEngine
 		static System.Random rng = new System.Random();
 
 		public static float value { get { return rng.Next(1 << 24) / (float)(1 << 24); } }   // in [0, 1)
+		public static int Range(int min, int max) { return rng.Next(min, max); }   // max left out
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 	}
 

@@ -216,6 +216,8 @@ namespace UnityEngine
 
 	public sealed class ExecuteInEditMode : Attribute { }
 
+	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 }

@@ -239,6 +239,20 @@ public class MenuAndRunTests : PlayTest
 			Assert.Equal(mask.position.x + points[i % 5].x, line.GetPosition(i).x, 0.001f);
 			Assert.Equal(mask.position.y + points[i % 5].y, line.GetPosition(i).y, 0.001f);
 		}
+		// a thorn of a cactus hung on a rope leaves on what it meets, a plain collider or trigger too
+		pCactusA hung = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/gCA")).GetComponentInChildren<pCactusA>();
+		foreach (bool trigger in new[] { false, true })
+		{
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(trigger ? -3 : 3, 3, 0);
+			wall.AddComponent<BoxCollider2D>().isTrigger = trigger;
+			pThorn thorn = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/pThorn")).GetComponent<pThorn>();
+			thorn.cactusA = hung;
+			thorn.transform.position = wall.transform.position;
+			Do("wait 0.1");
+			Assert.False(thorn, "trigger " + trigger);
+			UnityEngine.Object.Destroy(wall);
+		}
 		Do("debug g01/g01_01", "wait 4", "click Play", "wait 1", "click PlayGame", "wait 1", "click GodMode", "wait 9");
 		Assert.Equal("g01_01 (1)", TextOf("tInfoDebug"));
 		pItem stone = Scene.roots.First(r => r.name == "MAIN").GetComponentsInChildren<pItem>().First(it => it.name.StartsWith("pStone01"));

@@ -271,11 +271,15 @@ public class PlayJobTests : PlayTest
 			Do("wait 4");
 			Assert.Contains("ad failed interstitial", Heard());
 			Assert.Contains("### Interstitial failed to load!!!", TextOf("tDebug"));
+			Do("click Play", "wait 1", "click Back", "wait 1");   // the first Play asks again, and fails again
+			Assert.Contains("ad failed interstitial", Heard());
 			GoogleMobileAds.Api.MobileAds.failRequests = false;
-			Do("wait 5");
+			Do("wait 4.5");
+			Assert.Equal(new[] { "ad loaded rewarded video" }, Heard());   // the launch's own request, retried
+			Do("wait 3.3");
 			Assert.Empty(Heard());
-			Do("wait 2");
-			Assert.Equal(new[] { "ad loaded interstitial" }, Heard());
+			Do("wait 0.4");
+			Assert.Equal(new[] { "ad loaded interstitial" }, Heard());   // one retry, 10 s after the last failure
 			Assert.Contains("### Interstitial loaded!", TextOf("tDebug"));
 			Do("click RemoveAds");
 			Assert.Equal(new[] { "play mClick02" }, Heard());

@@ -32,6 +32,7 @@ public class pAds : MonoBehaviour {
 
         MobileAds.Initialize("YOUR_ADMOB_APP_ID");
         initRewarded();
+        RequestRewardBasedVideo();
         initInterstitial();
     }
 
@@ -198,6 +199,8 @@ public class pAds : MonoBehaviour {
 
     #region Interstitial
     private void RequestInterstitial() {
+        CancelInvoke("RequestInterstitial");
+
         string adUnitId = "unexpected_platform";
         if (isTest) {
             adUnitId = "ca-app-pub-3940256099942544/1033173712";

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [ExecuteInEditMode]
+[RequireComponent(typeof(PolygonCollider2D))]
 public class pMeshMask : MonoBehaviour
 {
     public Material textureMaterial;
@@ -137,6 +138,7 @@ public class pMeshMask : MonoBehaviour
         {
             DestroyImmediate(lineRenderer);
             DestroyImmediate(line);
+            DestroyImmediate(myMesh);
         }
     }
 }

@@ -123,7 +123,7 @@ public class pDrop : pItem {
         if (!pHead.HEAD)
             return;
 
-        int r = (int)(Random.value * lItems.Count);
+        int r = Random.Range(0, lItems.Count);
 
         if (isBoulder) {
 
@@ -170,9 +170,9 @@ public class pDrop : pItem {
 
         if (period != 0) {
 
-            period *= 0.95f + Random.value * 0.1f;
+            float delay = period * (0.95f + Random.value * 0.1f);
 
-            Invoke("drop", period);
+            Invoke("drop", delay);
         } else {
             destroy();
         }
