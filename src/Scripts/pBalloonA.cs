@@ -138,6 +138,6 @@ public class pBalloonA : pObj
 
 	void endBurst()
     {
-		(GetComponent<SpriteRenderer>() as SpriteRenderer).enabled = false;
+		GetComponent<SpriteRenderer>().enabled = false;
 	}
 }

@@ -65,9 +65,7 @@ public class pGameCenter : MonoBehaviour {
             return;
 
 
-        string lName = "unexpected_platform";
-
-        lName = lBoardNames_ANDR[gameMode - 1];
+        string lName = lBoardNames_ANDR[gameMode - 1];
 
 
 

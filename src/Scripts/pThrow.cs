@@ -96,7 +96,7 @@ public class pThrow : pItem
 		if (!pHead.HEAD) return;
 
 		int rand = Random.Range(0, lItems.Count);
-		pItem item = (Instantiate(lItems[rand]) as GameObject).GetComponent<pItem>();
+		pItem item = Instantiate(lItems[rand]).GetComponent<pItem>();
 		item.transform.SetParent(transform.parent);
 		Vector3 p = transform.position;
 		p.z = 0;
@@ -105,8 +105,7 @@ public class pThrow : pItem
 		randItem(item);
 
 		Rigidbody2D rigi = item.GetComponent<Rigidbody2D>();
-		float ggg = gravity;
-		rigi.gravityScale = ggg;
+		rigi.gravityScale = gravity;
 		float mm = rigi.mass * 5.3f;
 		Vector2 pp = new Vector2(mm * (1 + Random.value * 0.1f), mm);
 		pp.Scale(new Vector2(xPower, yPower));

@@ -209,8 +209,7 @@ public class pLocation : pObj {
     }
 
     public void bShare() {
-        string mdl = "";
-        mdl = "https://play.google.com/store/apps/details?id=com.renvivan.PRU";
-        NativeShare.Share("Check out the cool game #PanchoRiseUp :)"+"\n\n"+mdl, null, null, "", "text/html", false, "Select sharing app");
+        string storeLink = "https://play.google.com/store/apps/details?id=com.renvivan.PRU";
+        NativeShare.Share("Check out the cool game #PanchoRiseUp :)"+"\n\n"+storeLink, null, null, "", "text/html", false, "Select sharing app");
     }
 }

@@ -56,7 +56,7 @@ public class pSelector : MonoBehaviour {
     }
     private void initIconsForMode(int i) {
         for (int j=0; j<pGen.GEN.llGroups[i].Count; j++) {
-            GameObject icon_go = (GameObject)Instantiate(icon0);
+            GameObject icon_go = Instantiate(icon0);
             pLevelIcon icon = icon_go.GetComponent<pLevelIcon>();
 
             icon.transform.SetParent(iconsScroll.transform);

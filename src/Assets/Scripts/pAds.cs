@@ -95,8 +95,7 @@ public class pAds : MonoBehaviour {
 
         AdRequest request;
         if (isTest) {
-            string deviceId = "unexpected_platform";
-            deviceId = "YOUR_TEST_DEVICE_ID";
+            string deviceId = "YOUR_TEST_DEVICE_ID";
 
             request =
             new AdRequest.Builder()
@@ -213,8 +212,7 @@ public class pAds : MonoBehaviour {
 
         AdRequest request;
         if (isTest) {
-            string deviceId = "unexpected_platform";
-            deviceId = "YOUR_TEST_DEVICE_ID";
+            string deviceId = "YOUR_TEST_DEVICE_ID";
 
             request =
             new AdRequest.Builder()

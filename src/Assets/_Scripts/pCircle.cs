@@ -113,7 +113,7 @@ public class pCircle : pObj
     public void move(Vector2 dMove)
     {
         TargetJoint2D targetJoint = transform.GetComponent<TargetJoint2D>();
-        Vector2 targetCircle = (Vector2)Camera.main.WorldToViewportPoint(targetJoint.target + dMove);
+        Vector2 targetCircle = Camera.main.WorldToViewportPoint(targetJoint.target + dMove);
         if (targetCircle.x < 0)
         {
             targetCircle.x = 0;
