@@ -55,16 +55,16 @@ public class pBee : pItem {
     if(v.y > 0) {
       rd = -Mathf.Atan(v.x / v.y);
     } else if(v.y < 0) {
-      rd = -Mathf.Atan(v.x / v.y) - 3.1415927f;
+      rd = -Mathf.Atan(v.x / v.y) - Mathf.PI;
     }
     //
     if(isForce) {
-      r.rotation = rd * 180 / 3.1415927f;
+      r.rotation = rd * 180 / Mathf.PI;
       //
       return;
     }
     //
-    float d = rd * 180 / 3.1415927f - r.rotation;
+    float d = rd * 180 / Mathf.PI - r.rotation;
     d *= 0.0004f;
     r.AddTorque(d);
   }
