@@ -57,10 +57,10 @@ public class pFace : pObj
 			}
 			else
 			{
-				Vector3 ppp1 = p1_1 + (p1_2 - p1_1) * (fMove / fcMove);
-				Vector3 ppp2 = p2_1 + (p2_2 - p2_1) * (fMove / fcMove);
-				pupil1.transform.localPosition = ppp1;
-				pupil2.transform.localPosition = ppp2;
+				Vector3 pupilPos1 = p1_1 + (p1_2 - p1_1) * (fMove / fcMove);
+				Vector3 pupilPos2 = p2_1 + (p2_2 - p2_1) * (fMove / fcMove);
+				pupil1.transform.localPosition = pupilPos1;
+				pupil2.transform.localPosition = pupilPos2;
 			}
 		}
 		else

@@ -254,8 +254,8 @@ public class pHead : pHeroPart
         {
 			if (pGen.GEN.currentGroup.transform.childCount >= 2)
 			{
-				GameObject iSandr = pGen.GEN.currentGroup.transform.GetChild(1).gameObject;
-				if (Mathf.Abs((transform.position - iSandr.transform.position).y) < 6)
+				GameObject marker = pGen.GEN.currentGroup.transform.GetChild(1).gameObject;
+				if (Mathf.Abs((transform.position - marker.transform.position).y) < 6)
 				{
 					goGlad();
 				}

@@ -18,7 +18,7 @@ public class pMeshMask : MonoBehaviour
     GameObject line;
     LineRenderer lineRenderer;
     Vector3[] lineVertices3;
-    PolygonCollider2D polyColllider;
+    PolygonCollider2D polyCollider;
     Vector2[] polyVertices2;
 
     void Start()
@@ -63,7 +63,7 @@ public class pMeshMask : MonoBehaviour
         rend.sharedMaterial = textureMaterial;
 
 
-        polyColllider = GetComponent<PolygonCollider2D>();
+        polyCollider = GetComponent<PolygonCollider2D>();
         stepMaskMesh();
 
     }
@@ -84,7 +84,7 @@ public class pMeshMask : MonoBehaviour
 
     void stepMaskMesh()
     {
-        polyVertices2 = polyColllider.points;
+        polyVertices2 = polyCollider.points;
         Vector3[] vertices = new Vector3[polyVertices2.Length];
         lineVertices3 = new Vector3[polyVertices2.Length + 1];
         for (int i = 0; i < vertices.Length; i++)
