@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 12: launch, main menu, location, options, a run in Mexico, the circle, obstacles.
+// Launch, main menu, location, options, a run in Mexico, the circle, obstacles.
 public class MenuAndRunTests : PlayTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The rules the jobs rest on: the generator, waves, losing, items, masks.
+// The rules the game rests on: the generator, waves, losing, items, masks.
 public class RuleTests : PlayTest
 {
 	[Fact]

@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13 to 23: the face, losing, continue, rate, Peru, shop, selector, debug group, leaderboards, ads, clouds;
+// The face, losing, continue, rate, Peru, shop, selector, debug group, leaderboards, ads, clouds;
 // played with the commands, the finger and game time.
-public class PlayJobTests : PlayTest
+public class PlayAndServiceTests : PlayTest
 {
 	// Waits in steps of 0.1 s until done, at most that long; true when done.
 	static bool Until(Func<bool> done, float seconds)
